@@ -6,7 +6,6 @@ using SeldeLia.DevKit.Web.Blazor.Server.Extensions;
 using SeldeLia.DevKit.Web.Blazor.Server.Components;
 using SeldeLia.DevKit.Application.Extensions;
 using SeldeLia.DevKit.Infrastructure.Services.LicenseValidator;
-using SeldeLia.DevKit.Pricing.UI.Models;
 
 namespace SeldeLia.DevKit.Pricing.UI
 {

@@ -12,7 +12,6 @@ using SeldeLia.DevKit.Web.Blazor.Server.CookieAuthentication;
 using SeldeLia.DevKit.Pricing.Services.Categories;
 using SeldeLia.DevKit.Pricing.Services.Plans;
 using SeldeLia.DevKit.Pricing.Resources;
-using SeldeLia.DevKit.Pricing.UI.Models;
 using SeldeLia.DevKit.Pricing.Services.Discounts;
 
 namespace SeldeLia.DevKit.Pricing.UI.Pages;

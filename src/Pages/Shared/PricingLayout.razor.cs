@@ -12,7 +12,6 @@ using SeldeLia.DevKit.Web.Blazor.Server.CookieAuthentication;
 using SeldeLia.DevKit.Pricing.Services.Categories;
 using SeldeLia.DevKit.Pricing.Services.Plans;
 using SeldeLia.DevKit.Pricing.Resources;
-using SeldeLia.DevKit.Pricing.UI.Models;
 using SeldeLia.DevKit.Pricing.Services.Discounts;
 using SeldeLia.DevKit.Contracts.Models;
 using SeldeLia.DevKit.Web.Localization;
@@ -108,7 +107,7 @@ public class PricingLayout : LayoutComponentBase
         // Blazored.Toast reads Timeout in seconds, so each toast closes after 5 seconds. The
         // progress bar shows the time left.
         __builder.AddComponentParameter(14, "Timeout", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(5));
-        __builder.AddComponentParameter(15, "IconType", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<global::Blazored.Toast.IconType>>(global::Blazored.Toast.IconType.FontAwesome));
+        __builder.AddComponentParameter(15, "IconType", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<global::Blazored.Toast.Configuration.IconType>>(global::Blazored.Toast.Configuration.IconType.FontAwesome));
         __builder.AddComponentParameter(16, "ErrorIcon", "");
         __builder.AddComponentParameter(17, "InfoIcon", "");
         __builder.AddComponentParameter(18, "SuccessIcon", "");

@@ -92,7 +92,7 @@ public partial class UpdateCategory : ComponentBase
 
     protected virtual void CategoryTypeChanged()
     {
-        if (Category.CategoryType == PlanCategoryType.Product)
+        if (Category.CategoryType == PlanCategoryType.Standalone)
         {
             OnProductCategoryTypeCssClass = "d-none";
             return;

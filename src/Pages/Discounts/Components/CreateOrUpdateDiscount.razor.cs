@@ -397,7 +397,7 @@ public class CreateOrUpdateDiscount : ComponentBase
     [Inject] private MessageService MessageService { get; set; } = default!;
     [Inject] private NavigationManager NavigationManager { get; set; } = default!;
     [Inject] private IStringLocalizer<Core.Resources.CoreResource> CoreLocalizer { get; set; } = default!;
-    [Inject] private IStringLocalizer<Resources.PricingResource> PricingLocalizer { get; set; } = default!;
+    [Inject] private IStringLocalizer<PricingResource> PricingLocalizer { get; set; } = default!;
     [Inject] private Services.Categories.IPlanCategoryService PlanCategoryService { get; set; } = default!;
     [Inject] private Services.Plans.IPlanService PlanService { get; set; } = default!;
     [Inject] private IDiscountService DiscountService { get; set; } = default!;

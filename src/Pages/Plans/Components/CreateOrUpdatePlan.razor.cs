@@ -6,6 +6,7 @@ using SeldeLia.DevKit.Contracts.Domain;
 using SeldeLia.DevKit.Contracts.Services;
 using SeldeLia.DevKit.Core.Extensions;
 using SeldeLia.DevKit.Core.Resources;
+using SeldeLia.DevKit.Pricing.Domain.Categories;
 using SeldeLia.DevKit.Pricing.Dtos;
 using SeldeLia.DevKit.Pricing.Resources;
 using SeldeLia.DevKit.Pricing.Services.Categories;

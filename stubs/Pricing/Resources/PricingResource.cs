@@ -1,0 +1,74 @@
+// Replacement for the SeldeLia.DevKit.Pricing back end (outside code that cannot be had): the keys of
+// PricingResource.resx, read through IStringLocalizer<PricingResource>.
+namespace SeldeLia.DevKit.Pricing.Resources;
+
+public class PricingResource
+{
+    public const string Add_Attribute = nameof(Add_Attribute);
+    public const string Advanced_Settings = nameof(Advanced_Settings);
+    public const string All_Discount_Types = nameof(All_Discount_Types);
+    public const string Attribute_Key = nameof(Attribute_Key);
+    public const string Attribute_Key_Placeholder = nameof(Attribute_Key_Placeholder);
+    public const string Attribute_Value = nameof(Attribute_Value);
+    public const string Attribute_Value_Placeholder = nameof(Attribute_Value_Placeholder);
+    public const string Basic_Information = nameof(Basic_Information);
+    public const string BillingCycle_All = nameof(BillingCycle_All);
+    public const string Categories = nameof(Categories);
+    public const string Choose_Your_Plan_Description = nameof(Choose_Your_Plan_Description);
+    public const string Create_Category = nameof(Create_Category);
+    public const string Create_Discount = nameof(Create_Discount);
+    public const string Create_Plan = nameof(Create_Plan);
+    public const string Created_On = nameof(Created_On);
+    public const string Discount = nameof(Discount);
+    public const string DiscountState = nameof(DiscountState);
+    public const string Discount_EndDateTime = nameof(Discount_EndDateTime);
+    public const string Discount_FirstCycleValue = nameof(Discount_FirstCycleValue);
+    public const string Discount_ID = nameof(Discount_ID);
+    public const string Discount_Name = nameof(Discount_Name);
+    public const string Discount_Overview = nameof(Discount_Overview);
+    public const string Discount_Settings = nameof(Discount_Settings);
+    public const string Discount_StartDateTime = nameof(Discount_StartDateTime);
+    public const string Discount_SubsequentCycleValue = nameof(Discount_SubsequentCycleValue);
+    public const string Discount_Type = nameof(Discount_Type);
+    public const string Discounts = nameof(Discounts);
+    public const string Features = nameof(Features);
+    public const string Features_Help_Text = nameof(Features_Help_Text);
+    public const string Free_Price = nameof(Free_Price);
+    public const string NoPlansAvailable = nameof(NoPlansAvailable);
+    public const string No_Attributes_Added_Yet = nameof(No_Attributes_Added_Yet);
+    public const string No_Discount = nameof(No_Discount);
+    public const string One_Time_Price = nameof(One_Time_Price);
+    public const string Order = nameof(Order);
+    public const string Paid_Orders = nameof(Paid_Orders);
+    public const string PlanCategory_DisplayName = nameof(PlanCategory_DisplayName);
+    public const string PlanCategory_SystemName = nameof(PlanCategory_SystemName);
+    public const string PlanCategory_Type = nameof(PlanCategory_Type);
+    public const string PlanStatus_All = nameof(PlanStatus_All);
+    public const string Plan_Attributes = nameof(Plan_Attributes);
+    public const string Plan_BillingCycle = nameof(Plan_BillingCycle);
+    public const string Plan_Category = nameof(Plan_Category);
+    public const string Plan_Description = nameof(Plan_Description);
+    public const string Plan_Description_Template = nameof(Plan_Description_Template);
+    public const string Plan_DisplayName = nameof(Plan_DisplayName);
+    public const string Plan_GracePeriodDays = nameof(Plan_GracePeriodDays);
+    public const string Plan_ID = nameof(Plan_ID);
+    public const string Plan_Level = nameof(Plan_Level);
+    public const string Plan_OneTimePrice = nameof(Plan_OneTimePrice);
+    public const string Plan_Overview = nameof(Plan_Overview);
+    public const string Plan_RecurringPrice = nameof(Plan_RecurringPrice);
+    public const string Plan_SystemName = nameof(Plan_SystemName);
+    public const string Plans = nameof(Plans);
+    public const string Plans_Count = nameof(Plans_Count);
+    public const string Plans_With_Discount = nameof(Plans_With_Discount);
+    public const string Pricing_And_Billing = nameof(Pricing_And_Billing);
+    public const string Pricing_Demo = nameof(Pricing_Demo);
+    public const string Recurring_Price = nameof(Recurring_Price);
+    public const string Search_By_Discount_Name = nameof(Search_By_Discount_Name);
+    public const string Select_Category = nameof(Select_Category);
+    public const string Status = nameof(Status);
+    public const string SubscriptionType = nameof(SubscriptionType);
+    public const string Update_Category = nameof(Update_Category);
+    public const string Update_Discount = nameof(Update_Discount);
+    public const string Update_Plan = nameof(Update_Plan);
+    public const string Upgrade_Plan_Description = nameof(Upgrade_Plan_Description);
+}
