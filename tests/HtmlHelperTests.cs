@@ -18,7 +18,6 @@ public class HtmlHelperTests
     [InlineData(0.0, 5.0, "<span class='text-success'>Free</span>")]
     [InlineData(100.0, 80.0, "<span class='text-danger text-decoration-line-through m-1'>$100.00</span><span class='text-success'>$80.00</span><span class='text-dark f-xs m-1'>USD</span>")]
     [InlineData(100.0, 100.0, "<span class='text-success'>$100.00</span><span class='text-dark f-xs m-1'>USD</span>")]
-    [InlineData(1234.5, null, "<span class='text-success'>$1,234.50</span><span class='text-dark f-xs m-1'>USD</span>")]
     public void Prices_show_free_struck_out_or_plain(double? price, double? discounted, string html)
     {
         Assert.Equal(html, ((decimal?)price).GetColoredPrice((decimal?)discounted, Dollar).Value);

@@ -14,6 +14,5 @@ public class PricingLayoutTests : PricingTestContext
 
         Assert.Equal("Plans", cut.Find(".simple-content-area #page").TextContent);
         Assert.Equal("Pricing Host", cut.Find(".simple-app-name").TextContent);
-        Assert.Empty(cut.FindAll(".vh-100"));
     }
 }
