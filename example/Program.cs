@@ -44,9 +44,10 @@ var app = builder.Build();
 app.MapStaticAssets();
 app.UseStaticFiles(new StaticFileOptions
 {
-    FileProvider = new PhysicalFileProvider(Path.Combine(app.Environment.ContentRootPath, "node_modules", "bootstrap", "dist")),
-    RequestPath = "/lib/bootstrap"
+    FileProvider = new PhysicalFileProvider(Path.Combine(app.Environment.ContentRootPath, "node_modules")),
+    RequestPath = "/lib"
 });
+app.UseRequestLocalization("en-US");
 app.UseAuthentication();
 app.UseAuthorization();
 app.UseAntiforgery();

@@ -84,11 +84,15 @@ public class PlansTests : PricingTestContext
         await AddPlan("Basic", categoryId);
         await AddPlan("Pro", categoryId, discountId: discountId);
 
-        var cut = RenderPage<PlansPage>((nameof(PlansPage.DiscountId), discountId));
+        var cut = Render<PlansPage>(parameters => parameters.Add(page => page.DiscountId, discountId));
 
         Assert.Equal("Plans with the discount <strong>Spring &lt;sale&gt;</strong>", cut.Find(".alert-primary").InnerHtml);
-        Assert.Equal(["Pro"], Names(cut));
+        Assert.Equal(["Pro"], cut.FindAll("tbody tr").Select(row => row.Children[2].TextContent));
         Assert.Contains("Active", cut.Find("tbody tr").Children[9].TextContent);
+
+        cut.Render(parameters => parameters.Add(page => page.DiscountId, ""));
+        Assert.Empty(cut.FindAll(".alert-primary"));
+        Assert.Equal(2, cut.FindAll("tbody tr").Count);
     }
 
     [Fact]

@@ -73,5 +73,11 @@ namespace Blazored.Modal.Services
             if (_modals.Remove(modal))
                 OnChanged?.Invoke();
         }
+
+        internal void CloseAll()
+        {
+            _modals.Clear();
+            OnChanged?.Invoke();
+        }
     }
 }

@@ -139,6 +139,7 @@ public partial class Index : ComponentBase, IDisposable
 
     protected virtual async Task GetDiscountName()
     {
+        DiscountName = "";
         if (!DiscountId.IsNullOrEmptyOrWhiteSpace())
         {
             var result = await DiscountService.GetDiscount(DiscountId);
