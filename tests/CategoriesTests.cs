@@ -61,6 +61,21 @@ public class CategoriesTests : PricingTestContext
         Assert.Single(cut.FindAll(".modal"));
     }
 
+    [Fact]
+    public void The_create_dialog_hides_the_subscription_type_for_standalone_categories_only()
+    {
+        var cut = RenderPage<CategoriesPage>();
+
+        cut.Find("a.btn-success").Click();
+        Assert.DoesNotContain("d-none", SubscriptionField().ClassList);
+        cut.Find(".modal select").Change(PlanCategoryType.Standalone.ToString());
+        Assert.Contains("d-none", SubscriptionField().ClassList);
+        cut.Find(".modal select").Change(PlanCategoryType.Product.ToString());
+        Assert.DoesNotContain("d-none", SubscriptionField().ClassList);
+
+        AngleSharp.Dom.IElement SubscriptionField() => cut.FindAll(".modal select")[1].ParentElement!;
+    }
+
     [Theory]
     [InlineData(PlanCategoryType.Product, false)]
     [InlineData(PlanCategoryType.Standalone, true)]
