@@ -10,6 +10,7 @@ using SeldeLia.DevKit.Pricing.Resources;
 using SeldeLia.DevKit.Pricing.Services.Categories;
 using SeldeLia.DevKit.Pricing.Services.Discounts;
 using SeldeLia.DevKit.Pricing.Services.Plans;
+using SeldeLia.DevKit.Pricing.UI.Helpers;
 using SeldeLia.DevKit.Web.Blazor.Server.CookieAuthentication;
 using SeldeLia.DevKit.Web.Blazor.Server.Extensions;
 using SeldeLia.DevKit.Web.Blazor.Server.Services;
@@ -40,7 +41,7 @@ public partial class CreateCategory : ComponentBase
         // Shows the toast, then publishes "CATEGORY_CREATED", then closes the modal, in that
         // order.
         result.ShowToast(ToastService)
-            .PublishMessage(MessageService, "CATEGORY_CREATED", "")
+            .PublishMessage(MessageService, Constants.CATEGORY_CREATED, "")
             .CloseModal(ModalInstance);
     }
 

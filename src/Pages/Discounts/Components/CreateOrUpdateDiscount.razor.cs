@@ -110,7 +110,7 @@ public class CreateOrUpdateDiscount : ComponentBase
         {
              (await DiscountService.CreateDiscount(Input))
                 .ShowToast(ToastService)
-                .PublishMessage(MessageService, "DISCOUNT_CREATED")
+                .PublishMessage(MessageService, Constants.DISCOUNT_CREATED)
                 .CloseModal(ModalInstance);
         }
         else
@@ -128,7 +128,7 @@ public class CreateOrUpdateDiscount : ComponentBase
             
             (await DiscountService.UpdateDiscount(DiscountId, input))
                 .ShowToast(ToastService)
-                .PublishMessage(MessageService, "DISCOUNT_UPDATED")
+                .PublishMessage(MessageService, Constants.DISCOUNT_UPDATED)
                 .CloseModal(ModalInstance);
         }
     }

@@ -127,7 +127,7 @@ public partial class CreateOrUpdatePlan : ComponentBase
             var result = await PlanService.CreatePlan(Input);
             result
                 .ShowToast(ToastService)
-                .PublishMessage(MessageService, "PLAN_CREATED")
+                .PublishMessage(MessageService, Constants.PLAN_CREATED)
                 .CloseModal(ModalInstance);
             return;
         }
@@ -154,7 +154,7 @@ public partial class CreateOrUpdatePlan : ComponentBase
         var updateResult = await PlanService.UpdatePlan(PlanId, input);
         updateResult
             .ShowToast(ToastService)
-            .PublishMessage(MessageService, "PLAN_UPDATED")
+            .PublishMessage(MessageService, Constants.PLAN_UPDATED)
             .CloseModal(ModalInstance);
     }
 
