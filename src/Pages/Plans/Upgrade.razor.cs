@@ -102,7 +102,7 @@ public partial class Upgrade : ComponentBase
             // out. For example, current level 2 with active levels 1 to 4 shows levels 3 and 4.
             // Where is deferred, so the filter reruns on each enumeration and reads
             // MinimumPlanLevel at that time.
-            Plans = result.Value.Where(predicate => predicate.Level > MinimumPlanLevel);
+            Plans = result.Value.Where(plan => plan.Level > MinimumPlanLevel);
         }
         else
         {

@@ -396,7 +396,7 @@ public class CreateOrUpdateDiscount : ComponentBase
     [Inject] private ICurrentUser CurrentUser { get; set; } = default!;
     [Inject] private MessageService MessageService { get; set; } = default!;
     [Inject] private NavigationManager NavigationManager { get; set; } = default!;
-    [Inject] private IStringLocalizer<Core.Resources.CoreResource> CoreLocalizer { get; set; } = default!;
+    [Inject] private IStringLocalizer<CoreResource> CoreLocalizer { get; set; } = default!;
     [Inject] private IStringLocalizer<PricingResource> PricingLocalizer { get; set; } = default!;
     [Inject] private Services.Categories.IPlanCategoryService PlanCategoryService { get; set; } = default!;
     [Inject] private Services.Plans.IPlanService PlanService { get; set; } = default!;

@@ -172,7 +172,7 @@ public partial class CreateOrUpdatePlan : ComponentBase
         // OneTime hides the recurring price and grace period fields through the d-none class.
         if (Input.BillingCycle == BillingCycle.OneTime)
             OnOneTimeBillingCycleCssClass = "d-none";
-        else if (Input.BillingCycle != BillingCycle.OneTime)
+        else
             OnOneTimeBillingCycleCssClass = "";
     }
 
