@@ -13,6 +13,9 @@ using SeldeLia.DevKit.Pricing.Services.Categories;
 using SeldeLia.DevKit.Pricing.Services.Plans;
 using SeldeLia.DevKit.Pricing.Resources;
 using SeldeLia.DevKit.Pricing.Services.Discounts;
+using SeldeLia.DevKit.Pricing.UI.Pages.Plans.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
 
 namespace SeldeLia.DevKit.Pricing.UI.Pages.Plans;
 
@@ -55,26 +58,26 @@ public class Demo : ComponentBase
     [Inject]
     private ICookieAuthenticationService CookieAuthenticationService { get; set; } = default!;
     
-    protected override void BuildRenderTree(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.OpenComponent<global::Microsoft.AspNetCore.Components.Web.PageTitle>(0);
-        __builder.AddAttribute(1, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
+        builder.OpenComponent<PageTitle>(0);
+        builder.AddAttribute(1, "ChildContent", (RenderFragment)(titleBuilder => {
             // The browser tab uses the Plans text, while the visible heading uses Pricing_Demo, so
             // the two can differ. If a key has no localized value, the localizer returns the key
             // name, so nothing here is ever null.
-            __builder2.AddContent(2, (string)(PricingLocalizer[PricingResource.Plans]));
+            titleBuilder.AddContent(2, (string)(PricingLocalizer[PricingResource.Plans]));
         }
         ));
-        __builder.CloseComponent();
-        __builder.AddMarkupContent(3, "\r\n\r\n");
-        __builder.OpenElement(4, "h1");
-        __builder.AddAttribute(5, "class", "page-title");
-        __builder.AddContent(6, (string)(PricingLocalizer[PricingResource.Pricing_Demo]));
-        __builder.CloseElement();
-        __builder.AddMarkupContent(7, "\r\n\r\n");
+        builder.CloseComponent();
+        builder.AddMarkupContent(3, "\r\n\r\n");
+        builder.OpenElement(4, "h1");
+        builder.AddAttribute(5, "class", "page-title");
+        builder.AddContent(6, (string)(PricingLocalizer[PricingResource.Pricing_Demo]));
+        builder.CloseElement();
+        builder.AddMarkupContent(7, "\r\n\r\n");
         // No parameters are passed. The list does not receive this page's injected services or any
         // state from it.
-        __builder.OpenComponent<SeldeLia.DevKit.Pricing.UI.Pages.Plans.Components.ActivePlansToOrder>(8);
-        __builder.CloseComponent();
+        builder.OpenComponent<ActivePlansToOrder>(8);
+        builder.CloseComponent();
     }
 }
